@@ -1,0 +1,55 @@
+namespace AgentManager.admin.ajax
+{
+    using System;
+    using System.Web;
+    using System.Web.SessionState;
+    using Model;
+    using BLL;
+
+    public class addagent : IHttpHandler, IRequiresSessionState
+    {
+        public void ProcessRequest(HttpContext context)
+        {
+            context.Response.ContentType = "text/plain";
+            new usertableBll().agent_session();
+            var name = context.Request["name"];
+            var str2 = context.Request["fss"];
+            if ((context.Session["LoginUser"] as Model.usertableInfo).addagent)
+            {
+                if (!string.IsNullOrWhiteSpace(name) && !string.IsNullOrWhiteSpace(str2))
+                {
+                    var strArray = str2.Split(',');
+                    var model = new Model.lowercutproportion
+                    {
+                        fs_live = Convert.ToDecimal(strArray[0])/100M,
+                        fs_game = Convert.ToDecimal(strArray[1])/100M,
+                        fs_fish = Convert.ToDecimal(strArray[2])/100M,
+                        fs_sport = Convert.ToDecimal(strArray[3])/100M,
+                        fs_chess = Convert.ToDecimal(strArray[4])/100M,
+                        fs_lottery = Convert.ToDecimal(strArray[5])/100M,
+                        fs_sixlottery = Convert.ToDecimal(strArray[6])/100M,
+                        fs_type = Convert.ToInt32(strArray[7]),
+                        username = name
+                    };
+                    if ((model.fs_type > 0) && (model.fs_type < 3))
+                    {
+                        if (!new lowercutproportionBll().AddCut(model))
+                            context.Response.Write("修改失败，添加代理返点比例失败！");
+                        else if (new usertableBll().updata_add_agent(name))
+                            context.Response.Write("修改成功！");
+                        else
+                            context.Response.Write("修改失败！");
+                    }
+                    else
+                        context.Response.Write("修改失败！,添加代理返点比例失败！");
+                }
+                else
+                    context.Response.Write("网络错误。请刷新重试！");
+            }
+            else
+                context.Response.Write("您暂无添加下级代理的权限！");
+        }
+
+        public bool IsReusable => false;
+    }
+}

@@ -1,0 +1,60 @@
+namespace AgentManager.admin
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+
+    public class lowershowdata : Page
+    {
+        protected int count;
+        protected int pagecount;
+        protected HtmlGenericControl pagebox;
+        protected int pageindex;
+        protected int pagesize = 20;
+        protected string start;
+        public List<Model.usertableInfo> li = null;
+        public List<Model.Moneydata> li1 = null;
+        protected string end;
+        protected string username;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (Session["LoginUser"] == null)
+                Response.Redirect("/login.aspx");
+            pageindex = Convert.ToInt32(Request["page"]);
+            username = Request["username"];
+            start = Request["starttime"];
+            end = Request["endtime"];
+            if ((username == "") || (username == null)) username = "";
+            if (((start == null) || (start == "")) || (end == null) || (end == ""))
+            {
+                var str = DateTime.Now.ToString("yyyy-MM-dd");
+                start = str;
+                end = str;
+            }
+            li = new BLL.usertableBll().lower_Alluserinfo((Session["LoginUser"] as Model.usertableInfo).Id.ToString());
+            if (((start != "") && (end != "")) && (username != null))
+            {
+                if (username != "")
+                    if (li.Count(u => u.Username == username) < 1)
+                    {
+                        Response.Write("<script>alert('请选择您正确的下级会员')</script>");
+                        Response.End();
+                    }
+                count =
+                    BLL.MoneydataBll.GetRreditCount((Session["LoginUser"] as Model.usertableInfo).Id, username,
+                        start,
+                        end, "t");
+                pagecount = count%pagesize > 0 ? (count/pagesize) + 1 : count/pagesize;
+                pageindex = pageindex < 1 ? 1 : pageindex > pagecount ? pagecount : pageindex;
+                li1 =
+                    BLL.MoneydataBll.GetRreditdata((Session["LoginUser"] as Model.usertableInfo).Id, username,
+                        start, end,
+                        pageindex,
+                        pagesize, "t");
+            }
+        }
+    }
+}
