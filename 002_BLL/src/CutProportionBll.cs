@@ -10,7 +10,7 @@ namespace BLL
     {
 
 
-        public List<Model.cutproportion> SelectAllWhere(string wherestr, SqlParameter[] spm)
+        public List<Model.cutproportion> SelectAllWhere(string wherestr, params SqlParameter[] spm)
         {
             DataTable dt = new DAL.CutProportionDal().SelectAllWhere(wherestr, spm);
             return TableToList(dt);

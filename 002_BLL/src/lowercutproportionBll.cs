@@ -8,7 +8,7 @@ namespace BLL
 {
     public class  lowercutproportionBll
     {
-        public List<Model.lowercutproportion> GetAllWhere(string where,SqlParameter[] spm)
+        public List<Model.lowercutproportion> GetAllWhere(string where,params SqlParameter[] spm)
         {
             DataTable dt = new DAL.lowercutproportionDal().GetAllWhere(where, spm);
             return TableToList(dt);

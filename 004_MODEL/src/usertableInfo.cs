@@ -138,8 +138,8 @@ namespace Model
         /// </summary>
         public enum Money_Jia_Jian
         {
-            加 = 1,
-            减 = 0
+            Jia = 1,
+            Jian = 0
         }
         #endregion
     }
