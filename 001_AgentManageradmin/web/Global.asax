@@ -1,0 +1,1 @@
+<%@ Application Inherits="AgentManager.Global" Language="C#" %>
