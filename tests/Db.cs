@@ -47,16 +47,20 @@ namespace Tests
             DAL.Helper.Execute_Data(sql, ps);
         }
 
-        public static void Bet(string user, short game, decimal bet, decimal win, decimal valid, DateTime time)
+        public static string Bet(string user, short game, decimal bet, decimal win, decimal valid, DateTime time)
         {
+            string bill = Name("b");
             Exec("insert into getapidata(BillNo,PlayerName,NetAmount,BetTime,GameType,BetAmount,ValidBetAmount,PlatformType,UserName,Game,BetContent) values(@p0,@p1,@p2,@p3,'slot',@p4,@p5,'BI',@p1,@p6,'')",
-                Name("b"), user, win, time, bet, valid, game);
+                bill, user, win, time, bet, valid, game);
+            return bill;
         }
 
-        public static void Money(string user, short type, int amount, short status, DateTime time)
+        public static string Money(string user, short type, int amount, short status, DateTime time)
         {
+            string bill = Name("m");
             Exec("insert into moneydata(username,moneynum,moneytype,billno,moneystatus,inputtime,beizhu) values(@p0,@p1,@p2,@p3,@p4,@p5,'')",
-                user, amount, type, Name("m"), status, time);
+                user, amount, type, bill, status, time);
+            return bill;
         }
     }
 }
