@@ -15,6 +15,9 @@ namespace Tests
     /// </summary>
     public static class Db
     {
+        // Helper reads its connection string once; with a request context set it would look for a web config.
+        static Db() => System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(DAL.Helper).TypeHandle);
+
         public static string Name(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 10);
 
         public static usertableInfo Register(string name, int agentid, bool isAgent = false, string pwd = "pwd123")
@@ -27,6 +30,7 @@ namespace Tests
                 Regaddress = "广东省广州市", regwebsite = "www.agent.test", Agentid = agentid, Is_agent = isAgent
             };
             Assert.True(new usertableBll().regster(m));
+            HttpContext.Current = null;
             return Load(name);
         }
 
