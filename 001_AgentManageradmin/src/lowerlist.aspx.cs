@@ -40,7 +40,7 @@ namespace AgentManager.admin
                     text =
                         (list[0].fs_type == 1 ? "反水类型：流水" : "反水类型：盈利") + ",真人:" +
                         (list[0].fs_live*100).ToString("F2") + "%,电子:" + (list[0].fs_game*100).ToString("F2") +
-                        "%捕鱼:," +
+                        "%,捕鱼:" +
                         (list[0].fs_fish*100).ToString("F2") + "%,体育:" + (list[0].fs_sport*100).ToString("F2") + "%,棋牌:" +
                         (list[0].fs_chess*100).ToString("F2") + "%,彩票:" + (list[0].fs_lottery*100).ToString("F2") +
                         "%,六合彩:" +
