@@ -20,4 +20,4 @@ if [ -n "$summary" ]; then
   read -r total errors failed skipped <<<"$(echo "$summary" | grep -Eo '[0-9]+' | tr '\n' ' ')"
   echo "$((total - errors - failed - skipped)) passed, $((failed + errors)) failed, $skipped skipped"
 fi
-[ "$status" -eq 0 ] || { tail -30 "$RUN"/fastcgi.log "$RUN"/sql.log; exit "$status"; }
+[ "$status" -eq 0 ] || { tail -n 30 "$RUN"/fastcgi.log "$RUN"/sql.log; exit "$status"; }

@@ -24,7 +24,7 @@ namespace Tests
             Assert.False(new usertableBll().reg_existx(member.Username));
             Assert.True(new usertableBll().reg_existx(Db.Name("free")));
             var again = new usertableInfo { Username = member.Username, Password = "x", Myname = "x", Myphone = "x", Myoutmoneypassword = "x", Regaddress = "x", regwebsite = "x", Agentid = sub.Id };
-            Assert.False(new usertableBll().regster(again));
+            Assert.False(Db.Regster(again));
         }
 
         [Fact]

@@ -22,16 +22,21 @@ namespace Tests
 
         public static usertableInfo Register(string name, int agentid, bool isAgent = false, string pwd = "pwd123")
         {
-            // regster reads the client's address from the current request.
-            HttpContext.Current = new HttpContext(new SimpleWorkerRequest("/", Path.GetTempPath(), "x.aspx", "", new StringWriter()));
             var m = new usertableInfo
             {
                 Username = name, Password = pwd, Myname = "名" + name, Myphone = "138", Myoutmoneypassword = "1234",
                 Regaddress = "广东省广州市", regwebsite = "www.agent.test", Agentid = agentid, Is_agent = isAgent
             };
-            Assert.True(new usertableBll().regster(m));
-            HttpContext.Current = null;
+            Assert.True(Regster(m));
             return Load(name);
+        }
+
+        /// <summary>usertableBll.regster inside a request, whose client address it reads.</summary>
+        public static bool Regster(usertableInfo m)
+        {
+            HttpContext.Current = new HttpContext(new SimpleWorkerRequest("/", Path.GetTempPath(), "x.aspx", "", new StringWriter()));
+            try { return new usertableBll().regster(m); }
+            finally { HttpContext.Current = null; }
         }
 
         /// <summary>A top agent (no parent, no agentset) with the right to add sub-agents.</summary>
