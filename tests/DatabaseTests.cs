@@ -17,8 +17,9 @@ namespace Tests
         public void Registration_under_an_agent_sets_the_chain_and_refuses_a_taken_name()
         {
             var agent = Db.TopAgent();
-            var sub = Db.Register(Db.Name("sub"), agent.Id, true);
+            var sub = Db.Register(Db.Name("sub"), agent.Id, true, "p'w<d>\\1");
             Assert.Equal("," + agent.Id + ",", sub.agentset);
+            Assert.Single(new usertableBll().login_userinfo(sub.Username, "p'w<d>\\1"));
             var member = Db.Register(Db.Name("m"), sub.Id);
             Assert.Equal("," + sub.Id + "," + agent.Id + ",", member.agentset);
             Assert.False(new usertableBll().reg_existx(member.Username));
@@ -104,10 +105,18 @@ namespace Tests
             var page2 = DAL.GetApiData.GetAdminAPIData(member.Username, "BI", DateTime.Today, DateTime.Today.AddDays(1), 2, 2);
             Assert.Equal(12m, Convert.ToDecimal(page2.Rows.Cast<DataRow>().Single()["BetAmount"]));
             Assert.Equal(member.Myname, DAL.GetApiData.GetusernameT(member.Username));
+            Assert.Equal("", DAL.GetApiData.GetusernameT(Db.Name("nobody")));
             var one = BLL.GetApiData.DTToList(new BLL.GetApiData().SelectfsAll(Today, Today, member.Username)).Single();
             Assert.Equal(("3", 33m, -3m, 27m), (one.betcount, one.dzbetsum, one.dzwinsum, one.dzvalisum));
             var all = BLL.GetApiData.DTToList(new BLL.GetApiData().SelectfsAll(Today, Today, ""));
             Assert.Equal(33m, all.Single(r => r.username == member.Username).dzbetsum);
+            // A chosen platform filters both the count and the page of an agent's members' bets.
+            var agent = Db.TopAgent();
+            var player = Db.Register(Db.Name("m"), agent.Id).Username;
+            Db.Bet(player, 2, 1, 0, 1, DateTime.Now);
+            Db.Exec("update getapidata set PlatformType='AG' where BillNo=@p0", Db.Bet(player, 2, 1, 0, 1, DateTime.Now));
+            Assert.Equal(1, BLL.GetApiData.GetDataCount(agent.Id, "", "AG", Today, Today));
+            Assert.Equal("AG", BLL.GetApiData.GetAllData(agent.Id, player, "AG", Today, Today, 1, 20).Single().PlatformType);
         }
 
         [Fact]
@@ -151,9 +160,11 @@ namespace Tests
         public void Online_members_are_counted_by_province()
         {
             var member = Db.Register(Db.Name("m"), Db.TopAgent().Id);
+            var other = Db.Register(Db.Name("m"), Db.TopAgent().Id);
             Db.Exec("update usertable set online=2, loginaddress=@p1 where id=@p0", member.Id, "云南省昆明市");
+            Db.Exec("update usertable set online=2, loginaddress=@p1 where id=@p0", other.Id, "云南省大理市");
             var row = new Chart().GetUserOnline().Rows.Cast<DataRow>().Single(r => r["loginaddress"].ToString() == "云南");
-            Assert.True(Convert.ToInt32(row["count"]) >= 1);
+            Assert.True(Convert.ToInt32(row["count"]) >= 2);
         }
 
         [Fact]

@@ -41,6 +41,9 @@ namespace Tests
             Assert.Equal("网络错误。请刷新重试！", site.PostText("/admin/ajax/addagent.ashx", "name", member.Username, "fss", ""));
             Assert.Equal("修改成功！", site.PostText("/admin/ajax/addagent.ashx", "name", member.Username, "fss", "1,2,3,4,5,6,7,1"));
             Assert.True(Db.Load(member.Username).Is_agent);
+            var theirs = Db.Register(Db.Name("m"), Db.TopAgent().Id);
+            Assert.Equal("请选择您正确的下级会员", site.PostText("/admin/ajax/addagent.ashx", "name", theirs.Username, "fss", "1,1,1,1,1,1,1,1"));
+            Assert.False(Db.Load(theirs.Username).Is_agent);
             Assert.Contains("反水类型：流水,真人:1.00%,电子:2.00%,捕鱼:3.00%,体育:4.00%,棋牌:5.00%,彩票:6.00%,六合彩:7.00%", site.Text("/admin/lowerlist.aspx"));
             var sub = Site.LoggedIn(member.Username, "pwd123");
             Assert.Contains("流水，真人 1.00%，电子 2.00%，捕鱼 3.00%", sub.Text("/admin/loweradd.aspx"));
@@ -56,11 +59,17 @@ namespace Tests
             var site = Site.LoggedIn(agent.Username, "pwd123");
             Assert.Equal("-1", site.PostText("/admin/ajax/getagentfs.ashx", "username", member.Username));
             Assert.Equal("0", site.PostText("/admin/ajax/getagentfs.ashx", "username", ""));
+            Assert.Equal("修改失败，添加代理返点比例失败！", site.PostText("/admin/ajax/deleteagent.ashx", "name", member.Username, "fss", "1,1,1,1,1,1,1"));
             site.PostText("/admin/ajax/addagent.ashx", "name", member.Username, "fss", "1,2,3,4,5,6,7,2");
             Assert.Equal(new[] { 2m, .01m, .02m, .03m, .04m, .05m, .06m, .07m }, Rates(site, member.Username));
             Assert.Equal("修改成功！", site.PostText("/admin/ajax/deleteagent.ashx", "name", member.Username, "fss", "0.5,1,1,1,1,1,1.5"));
             Assert.Equal(new[] { 2m, .005m, .01m, .01m, .01m, .01m, .01m, .015m }, Rates(site, member.Username));
-            Assert.Equal("修改失败，添加代理返点比例失败！", site.PostText("/admin/ajax/deleteagent.ashx", "name", Db.Name("nobody"), "fss", "1,1,1,1,1,1,1"));
+            // Another agent's sub-agent is neither read nor changed.
+            var theirs = Db.Register(Db.Name("sub"), Db.TopAgent().Id, true);
+            Assert.True(new BLL.lowercutproportionBll().AddCut(new lowercutproportion { fs_live = .01m, fs_type = 1, username = theirs.Username }));
+            Assert.Equal("请选择您正确的下级会员", site.PostText("/admin/ajax/getagentfs.ashx", "username", theirs.Username));
+            Assert.Equal("请选择您正确的下级会员", site.PostText("/admin/ajax/deleteagent.ashx", "name", theirs.Username, "fss", "9,9,9,9,9,9,9"));
+            Assert.Equal(.01m, new BLL.lowercutproportionBll().GetAllWhere("username=@u", new System.Data.SqlClient.SqlParameter("@u", theirs.Username)).Single().fs_live);
         }
 
         static decimal[] Rates(Site site, string name) =>

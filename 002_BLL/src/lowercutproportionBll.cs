@@ -21,6 +21,10 @@ namespace BLL
         {
             return new DAL.lowercutproportionDal().UpCut(ui);
         }
+        public bool DelCut(string username)
+        {
+            return new DAL.lowercutproportionDal().DelCut(username);
+        }
         //转换成list
         public List<Model.lowercutproportion> TableToList(System.Data.DataTable dt)
         {

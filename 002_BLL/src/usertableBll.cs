@@ -91,7 +91,6 @@ namespace BLL
                 m.Myname = Repstr(m.Myname);
                 m.Myoutmoneypassword = Repstr(m.Myoutmoneypassword);
                 m.Myphone = Repstr(m.Myphone);
-                m.Password = Repstr(m.Password);
                 m.Regdatetime = System.DateTime.Now;
                 m.Regip = GetIP();
                 m.Username = Repstr(m.Username);

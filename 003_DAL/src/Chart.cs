@@ -96,8 +96,8 @@ namespace DAL
         public DataTable GetUserOnline()
         {
             // Keeps the text before the first '省' in loginaddress as the region and counts users
-            // whose online value is 2 or more.
-            string sql = "select replace(left(loginaddress,charindex('省',loginaddress,1)),'省','') as loginaddress,COUNT(loginaddress) as count from usertable where online >=2 group by loginaddress";
+            // whose online value is 2 or more, one row a region.
+            string sql = "select replace(left(loginaddress,charindex('省',loginaddress,1)),'省','') as loginaddress,COUNT(loginaddress) as count from usertable where online >=2 group by replace(left(loginaddress,charindex('省',loginaddress,1)),'省','')";
             return Helper.Read_All_Data(sql);
         }
         /// <summary>

@@ -33,13 +33,13 @@ namespace DAL
 
         public static string GetusernameT(string username)
         {
-            // Throws when the user does not exist, because Helper returns null for an empty
-            // result.
+            // An unknown user gives "", since Helper returns null for an empty result.
             string sql = "select myname from usertable where username=@username";
             SqlParameter[] param = new SqlParameter[]{
                 new SqlParameter("@username", username),
             };
-            return Helper.Read_All_Data(sql, param).Rows[0][0].ToString();
+            DataTable dt = Helper.Read_All_Data(sql, param);
+            return dt == null ? "" : dt.Rows[0][0].ToString();
         }
 
         /// <summary>
@@ -62,11 +62,10 @@ namespace DAL
                 new SqlParameter("@begin",begin),
                 new SqlParameter("@end",end),
             };
-            // Without a username all users are counted, and end becomes inclusive here, while the
-            // per-user query treats it as exclusive.
+            // Without a username all users are counted; end stays exclusive, as in the page query.
             if (username == "" || username == null)
             {
-                sql = "select Count(*) from getapidata where PlatformType like @pfc and BetTime>=@begin and BetTime<=@end";
+                sql = "select Count(*) from getapidata where PlatformType like @pfc and BetTime>=@begin and BetTime<@end";
                 param = new SqlParameter[]{
                     new SqlParameter("@pfc", pfc),
                     new SqlParameter("@begin",begin),
@@ -118,16 +117,17 @@ namespace DAL
         //按用户名与时间查询总量
         public static int GetDataCount(int id, string username, string pfc, string begin, string end)
         {
-            string sql = "select Count(*) from getapidata where UserName=@username  and BetTime<@end and BetTime>=@begin";
+            pfc = "%" + pfc + "%";
+            string sql = "select Count(*) from getapidata where UserName=@username and PlatformType like @pfc and BetTime<@end and BetTime>=@begin";
             // Whitespace counts as no username here, unlike the exact "" check in
             // ConvertRecordDal.
             if (string.IsNullOrWhiteSpace(username))
             {
-                sql = "select Count(*) from getapidata where UserName in (select username from usertable where (agentid=@agentid or agentset like '%,'+ convert(nvarchar(50),@agentid) +',%'))  and BetTime<@end and BetTime>=@begin";
+                sql = "select Count(*) from getapidata where UserName in (select username from usertable where (agentid=@agentid or agentset like '%,'+ convert(nvarchar(50),@agentid) +',%')) and PlatformType like @pfc and BetTime<@end and BetTime>=@begin";
             }
 
             // All five parameters are bound whichever query was chosen. The SQL uses only the ones
-            // it names, and the pfc filter is absent from both texts.
+            // it names.
             SqlParameter[] param = new SqlParameter[]{
                 new SqlParameter("@agentid",id),
                 new SqlParameter("@username",username),
@@ -142,10 +142,10 @@ namespace DAL
         public static DataTable GetAllData(int id, string username, string pfc, string begin, string end, int pageindex, int pagesize)
         {
             // Numbered by id desc, so page 1 holds the newest bets.
-            string sql = "select * from( select * ,ROW_NUMBER() over(order by id desc)TT from getapidata where   UserName=@username and BetTime<@end and BetTime>=@begin )TTT WHERE TTT.TT between " + ((pageindex - 1) * pagesize + 1) + " and " + (pageindex * pagesize) + " order by(id) desc ";
+            string sql = "select * from( select * ,ROW_NUMBER() over(order by id desc)TT from getapidata where   UserName=@username and PlatformType like @pfc and BetTime<@end and BetTime>=@begin )TTT WHERE TTT.TT between " + ((pageindex - 1) * pagesize + 1) + " and " + (pageindex * pagesize) + " order by(id) desc ";
             if (string.IsNullOrWhiteSpace(username))
             {
-                sql = "select * from( select * ,ROW_NUMBER() over(order by id desc)TT from getapidata where   UserName in (select username from usertable where (agentid=@agentid or agentset like '%,'+ convert(nvarchar(50),@agentid) +',%')) and BetTime<@end and BetTime>=@begin )TTT WHERE TTT.TT between " + ((pageindex - 1) * pagesize + 1) + " and " + (pageindex * pagesize) + " order by(id) desc ";
+                sql = "select * from( select * ,ROW_NUMBER() over(order by id desc)TT from getapidata where   UserName in (select username from usertable where (agentid=@agentid or agentset like '%,'+ convert(nvarchar(50),@agentid) +',%')) and PlatformType like @pfc and BetTime<@end and BetTime>=@begin )TTT WHERE TTT.TT between " + ((pageindex - 1) * pagesize + 1) + " and " + (pageindex * pagesize) + " order by(id) desc ";
             }
             pfc = "%" + pfc + "%";
             SqlParameter[] param = new SqlParameter[]{

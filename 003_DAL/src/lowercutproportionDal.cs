@@ -57,5 +57,13 @@ namespace DAL
             };
             return Helper.Execute_Data(sql, param);
         }
+        /// <summary>
+        /// Deletes the newest rate row of the user, the one AddCut wrote last.
+        /// </summary>
+        public bool DelCut(string username)
+        {
+            string sql = "delete from lowercutproportion where id=(select max(id) from lowercutproportion where username=@username)";
+            return Helper.Execute_Data(sql, new SqlParameter("@username", username));
+        }
     }
 }

@@ -1,6 +1,7 @@
 namespace AgentManager.admin.ajax
 {
     using System;
+    using System.Linq;
     using System.Web;
     using System.Web.SessionState;
     using Model;
@@ -33,12 +34,17 @@ namespace AgentManager.admin.ajax
                     };
                     if ((model.fs_type > 0) && (model.fs_type < 3))
                     {
-                        if (!new lowercutproportionBll().AddCut(model))
+                        if (new usertableBll().lower_Alluserinfo((context.Session["LoginUser"] as Model.usertableInfo).Id.ToString()).Count(u => u.Username == name) < 1)
+                            context.Response.Write("请选择您正确的下级会员");
+                        else if (!new lowercutproportionBll().AddCut(model))
                             context.Response.Write("修改失败，添加代理返点比例失败！");
                         else if (new usertableBll().updata_add_agent(name))
                             context.Response.Write("修改成功！");
                         else
+                        {
+                            new lowercutproportionBll().DelCut(name);
                             context.Response.Write("修改失败！");
+                        }
                     }
                     else
                         context.Response.Write("修改失败！,添加代理返点比例失败！");

@@ -1,6 +1,7 @@
 namespace AgentManager.admin.ajax
 {
     using System;
+    using System.Linq;
     using System.Web;
     using System.Web.SessionState;
     using Model;
@@ -28,7 +29,9 @@ namespace AgentManager.admin.ajax
                     fs_sixlottery = Convert.ToDecimal(strArray[6])/100M,
                     username = name
                 };
-                if (!new lowercutproportionBll().UpCut(model))
+                if (new usertableBll().lower_Alluserinfo((context.Session["LoginUser"] as Model.usertableInfo).Id.ToString()).Count(u => u.Username == name) < 1)
+                    context.Response.Write("请选择您正确的下级会员");
+                else if (!new lowercutproportionBll().UpCut(model))
                     context.Response.Write("修改失败，添加代理返点比例失败！");
                 else
                     context.Response.Write("修改成功！");
