@@ -3,8 +3,8 @@
 set -e
 cd "$(dirname "$0")"
 dotnet build AgentManager.sln -nologo -v q
-if [ ! -f 001_AgentManageradmin/web/js/echarts.min.js ]; then
+if [ ! -f AgentManager/web/js/echarts.min.js ]; then
   (cd conf && npm install --no-audit --no-fund --silent echarts@5 >/dev/null)
-  mkdir -p 001_AgentManageradmin/web/js
-  cp conf/node_modules/echarts/dist/echarts.min.js 001_AgentManageradmin/web/js/
+  mkdir -p AgentManager/web/js
+  cp conf/node_modules/echarts/dist/echarts.min.js AgentManager/web/js/
 fi

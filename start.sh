@@ -9,13 +9,13 @@ RUN=$(realpath -m "${RUN_DIR:-run}")
 PORT=${PORT:-8080}; FCGI=${FCGI_PORT:-9000}; SQL=14330; BI=18080
 [ "${SKIP_BUILD:-}" = 1 ] || bash build.sh
 mkdir -p "$RUN"
-SITE=$ROOT/001_AgentManageradmin/web
+SITE=$ROOT/AgentManager/web
 pids=()
 stop() { kill "${pids[@]}" 2>/dev/null; nginx -c "$RUN/nginx.conf" -p "$RUN" -s stop 2>/dev/null; wait 2>/dev/null; }
 trap stop EXIT
 trap 'exit 0' INT TERM
 wait_port() { for _ in $(seq 1 100); do (echo >/dev/tcp/127.0.0.1/$1) 2>/dev/null && return 0; sleep 0.2; done; echo "port $1 did not open" >&2; exit 1; }
-mono stubs/SqlServerStandIn/bin/Debug/SqlServerStandIn.exe $SQL "$RUN/agent.db" 003_DAL/sql/schema.sql 003_DAL/sql/seed.sql >"$RUN/sql.log" 2>&1 & pids+=($!)
+mono stubs/SqlServerStandIn/bin/Debug/SqlServerStandIn.exe $SQL "$RUN/agent.db" DAL/sql/schema.sql DAL/sql/seed.sql >"$RUN/sql.log" 2>&1 & pids+=($!)
 mono stubs/BiPlatform/bin/Debug/BiPlatform.exe $BI stubs/BiPlatform/players.txt >"$RUN/bi.log" 2>&1 & pids+=($!)
 wait_port $SQL; wait_port $BI
 fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:$FCGI >"$RUN/fastcgi.log" 2>&1 & pids+=($!)
