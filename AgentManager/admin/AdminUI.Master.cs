@@ -14,12 +14,10 @@ namespace AgentManager.admin
         protected void Page_Load(object sender, EventArgs e)
         {
             // Every admin page that uses this master depends on this check.
-            // Response.Redirect(string) ends the response, so line 73 is reached only when a login
-            // user is in session.
-            bool notLoggedIn = this.Session["LoginUser"] == null;
-
+            // Response.Redirect(string) ends the response, so the name below is read only when a
+            // login user is in session.
             //判断session有无，没有跳去登陆
-            if (notLoggedIn)
+            if (this.Session["LoginUser"] == null)
             {
                 this.Response.Redirect("/login.aspx");
             }

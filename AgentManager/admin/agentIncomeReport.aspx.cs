@@ -45,15 +45,13 @@ namespace AgentManager.admin
             start = Request["starttime"];
             end = Request["endtime"];
             // An empty username means no member filter.
-            bool noUsername = username == "" || username == null;
-            if (noUsername)
+            if (username == "" || username == null)
             {
                 username = "";
             }
             // If either date is missing, both default to today, so a half-filled range is never
             // used.
-            bool hasDates = start != null && start != "" && end != null && end != "";
-            if (!hasDates)
+            if (start == null || start == "" || end == null || end == "")
             {
                 string today = System.DateTime.Now.ToString("yyyy-MM-dd");
                 start = today;
@@ -61,16 +59,13 @@ namespace AgentManager.admin
             }
             // The agent's subordinate list, used below to check the requested username.
             li = new BLL.usertableBll().lower_Alluserinfo((Session["LoginUser"] as Model.usertableInfo).Id.ToString());
-            bool hasRange = start != "" && end != "";
-            if (hasRange)
+            if (start != "" && end != "")
             {
-                bool hasUsername = username != "";
-                if (hasUsername)
+                if (username != "")
                 {
                     // Only a username found among the agent's own subordinates may be queried. Any
                     // other name stops the page after the alert.
-                    bool notSubordinate = li.Count(u => u.Username == username) < 1;
-                    if (notSubordinate)
+                    if (li.Count(u => u.Username == username) < 1)
                     {
                         Response.Write("<script>alert('请选择您正确的下级会员')</script>");
                         return;
@@ -81,26 +76,22 @@ namespace AgentManager.admin
                 // Statistics are fetched by the login user's Id and the date range. Every rebate
                 // term below sums across all rows of li1.
                 li1 = BLL.GetApiData.GetBetTongji(start, end, (Session["LoginUser"] as Model.usertableInfo).Id);
-                bool hasData = li1 != null;
-                if (hasData)
+                if (li1 != null)
                 {
                     usertableInfo loginUser = Session["LoginUser"] as usertableInfo;
                     // A top agent is one with no parent agent and no agentset. Its rates come from
                     // the grade table. Everyone else uses a per-username rate row.
-                    bool isTopAgent = loginUser.Is_agent && loginUser.Agentid == 0 && string.IsNullOrWhiteSpace(loginUser.agentset);
-                    if (isTopAgent)//直属下级代理
+                    if (loginUser.Is_agent && loginUser.Agentid == 0 && string.IsNullOrWhiteSpace(loginUser.agentset))//直属下级代理
                     {
                         string where = string.Format(" id = {0}", loginUser.agentgradeid);
                         // Grade id 0 means no grade is assigned, so the default row for usertype 2
                         // is used instead.
-                        bool isDefaultGrade = loginUser.agentgradeid == 0;
-                        if (isDefaultGrade)
+                        if (loginUser.agentgradeid == 0)
                         {
                             where = " is_default=1 and usertype=2";
                         }
                         List<cutproportion> proportions = new CutProportionBll().SelectAllWhere(where);
-                        bool hasProportion = proportions != null;
-                        if (hasProportion)
+                        if (proportions != null)
                         {
                             // Only the first matching rate row is used.
                             cutproportion proportion = proportions[0];
@@ -109,8 +100,7 @@ namespace AgentManager.admin
                             // Any other value uses win sums for those five. Lottery and
                             // six-lottery use valid-bet sums in both branches. Example: live valid
                             // bets 1000 at rate 0.01 give 10, plus the other six terms.
-                            bool byValidBet = proportion.fstype == 1;
-                            if (byValidBet)
+                            if (proportion.fstype == 1)
                             {
 
                                 total = li1.Sum(u => u.zrvalisum) * proportion.fs_live + li1.Sum(u => u.dzvalisum) * proportion.fs_game + li1.Sum(u => u.byvalisum) * proportion.fs_fish + li1.Sum(u => u.tyvalisum) * proportion.fs_sport + li1.Sum(u => u.qpvalisum) * proportion.fs_chess + li1.Sum(u => u.cpvalisum) * proportion.fs_lottery + li1.Sum(u => u.lhcvalisum) * proportion.fs_sixlottery;
@@ -137,15 +127,13 @@ namespace AgentManager.admin
                         // A parameterised lookup by the login username. A null username is sent as
                         // DBNull.
                         List<lowercutproportion> lowerProportions = new lowercutproportionBll().GetAllWhere(" username =@username", new SqlParameter("@username", (object)loginUser.Username ?? DBNull.Value));
-                        bool hasLowerProportion = lowerProportions != null;
-                        if (hasLowerProportion)
+                        if (lowerProportions != null)
                         {
                             lowercutproportion lowerProportion = lowerProportions[0];
                             decimal lowerTotal = 0;
                             // Uses the same rule as the top-agent branch, except the flag here is
                             // fs_type.
-                            bool lowerByValidBet = lowerProportion.fs_type == 1;
-                            if (lowerByValidBet)
+                            if (lowerProportion.fs_type == 1)
                             {
 
                                 lowerTotal = li1.Sum(u => u.zrvalisum) * lowerProportion.fs_live + li1.Sum(u => u.dzvalisum) * lowerProportion.fs_game + li1.Sum(u => u.byvalisum) * lowerProportion.fs_fish + li1.Sum(u => u.tyvalisum) * lowerProportion.fs_sport + li1.Sum(u => u.qpvalisum) * lowerProportion.fs_chess + li1.Sum(u => u.cpvalisum) * lowerProportion.fs_lottery + li1.Sum(u => u.lhcvalisum) * lowerProportion.fs_sixlottery;
