@@ -14,19 +14,19 @@ namespace AgentManager.admin.ajax
             context.Response.ContentType = "text/plain";
             new usertableBll().agent_session();
             var name = context.Request["name"];
-            var str2 = context.Request["fss"];
-            if (!string.IsNullOrWhiteSpace(name) && !string.IsNullOrWhiteSpace(str2))
+            var fss = context.Request["fss"];
+            if (!string.IsNullOrWhiteSpace(name) && !string.IsNullOrWhiteSpace(fss))
             {
-                var strArray = str2.Split(',');
+                var fsArray = fss.Split(',');
                 var model = new Model.lowercutproportion
                 {
-                    fs_live = Convert.ToDecimal(strArray[0])/100M,
-                    fs_game = Convert.ToDecimal(strArray[1])/100M,
-                    fs_fish = Convert.ToDecimal(strArray[2])/100M,
-                    fs_sport = Convert.ToDecimal(strArray[3])/100M,
-                    fs_chess = Convert.ToDecimal(strArray[4])/100M,
-                    fs_lottery = Convert.ToDecimal(strArray[5])/100M,
-                    fs_sixlottery = Convert.ToDecimal(strArray[6])/100M,
+                    fs_live = Convert.ToDecimal(fsArray[0])/100M,
+                    fs_game = Convert.ToDecimal(fsArray[1])/100M,
+                    fs_fish = Convert.ToDecimal(fsArray[2])/100M,
+                    fs_sport = Convert.ToDecimal(fsArray[3])/100M,
+                    fs_chess = Convert.ToDecimal(fsArray[4])/100M,
+                    fs_lottery = Convert.ToDecimal(fsArray[5])/100M,
+                    fs_sixlottery = Convert.ToDecimal(fsArray[6])/100M,
                     username = name
                 };
                 if (new usertableBll().lower_Alluserinfo((context.Session["LoginUser"] as Model.usertableInfo).Id.ToString()).Count(u => u.Username == name) < 1)

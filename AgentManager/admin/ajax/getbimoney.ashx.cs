@@ -18,10 +18,7 @@ namespace AgentManager.admin.ajax
                 if (string.IsNullOrWhiteSpace(name) || string.IsNullOrWhiteSpace(password))
                     context.Response.Write("{\"retCode\":-1,\"retMsg\":\"信息错误\"}");
                 else
-                {
-                    var str3 = Boing.BI_PlatformBalance(name, password);
-                    context.Response.Write(str3);
-                }
+                    context.Response.Write(Boing.BI_PlatformBalance(name, password));
             }
             catch (Exception)
             {

@@ -1,6 +1,5 @@
 namespace AgentManager.admin.ajax
 {
-    using System.Collections.Generic;
     using System.Text;
     using System.Web;
     using System.Web.SessionState;
@@ -16,17 +15,16 @@ namespace AgentManager.admin.ajax
             if (context.Session["LoginUser"] != null)
             {
                 var builder = new StringBuilder();
-                var dictionary = new Dictionary<string, string>();
-                dictionary = new Chart().GetMoneyInOur((context.Session["LoginUser"] as Model.usertableInfo).Id);
-                var num = int.Parse(dictionary["M1"]) + int.Parse(dictionary["M2"]);
-                var num2 = int.Parse(dictionary["W1"]) + int.Parse(dictionary["W2"]);
-                var num3 = int.Parse(dictionary["N1"]) + int.Parse(dictionary["N2"]);
-                var num4 = int.Parse(dictionary["M3"]);
-                var num5 = int.Parse(dictionary["W3"]);
-                var num6 = int.Parse(dictionary["N3"]);
-                var num7 = num - num4;
-                var num8 = num2 - num5;
-                var num9 = num3 - num6;
+                var dictionary = new Chart().GetMoneyInOur((context.Session["LoginUser"] as Model.usertableInfo).Id);
+                var monthIn = int.Parse(dictionary["M1"]) + int.Parse(dictionary["M2"]);
+                var weekIn = int.Parse(dictionary["W1"]) + int.Parse(dictionary["W2"]);
+                var dayIn = int.Parse(dictionary["N1"]) + int.Parse(dictionary["N2"]);
+                var monthOut = int.Parse(dictionary["M3"]);
+                var weekOut = int.Parse(dictionary["W3"]);
+                var dayOut = int.Parse(dictionary["N3"]);
+                var monthProfit = monthIn - monthOut;
+                var weekProfit = weekIn - weekOut;
+                var dayProfit = dayIn - dayOut;
                 builder.Append("{title: { text: \'盈亏报表统计\',subtext: \'刷新时间：" +
                                System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "\'},");
                 builder.Append(" tooltip : {" +
@@ -66,8 +64,7 @@ namespace AgentManager.admin.ajax
                                "     position: 'inside'" +
                                "  }" +
                                "  },");
-                object[] objArray1 = {"  data:[", num7, ", ", num8, ", ", num9, "]"};
-                builder.Append(string.Concat(objArray1));
+                builder.Append("  data:[" + monthProfit + ", " + weekProfit + ", " + dayProfit + "]");
                 builder.Append("  },");
                 builder.Append("  {" +
                                "  name:'总收入'," +
@@ -78,8 +75,7 @@ namespace AgentManager.admin.ajax
                                "        show: true" +
                                "    }" +
                                " },");
-                object[] objArray2 = {" data:[", num, ", ", num2, ", ", num3, "]"};
-                builder.Append(string.Concat(objArray2));
+                builder.Append(" data:[" + monthIn + ", " + weekIn + ", " + dayIn + "]");
                 builder.Append(" }," +
                                "  {" +
                                "   name:'总支出'," +
@@ -91,8 +87,7 @@ namespace AgentManager.admin.ajax
                                "  position: 'left'" +
                                "  }" +
                                " },");
-                object[] objArray3 = {"  data:[", -num4, ", ", -num5, ", ", -num6, "]"};
-                builder.Append(string.Concat(objArray3));
+                builder.Append("  data:[" + -monthOut + ", " + -weekOut + ", " + -dayOut + "]");
                 builder.Append(" }" +
                                "]" +
                                "} ");

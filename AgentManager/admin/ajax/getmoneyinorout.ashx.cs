@@ -1,6 +1,5 @@
 namespace AgentManager.admin.ajax
 {
-    using System.Collections.Generic;
     using System.Text;
     using System.Web;
     using System.Web.SessionState;
@@ -14,8 +13,7 @@ namespace AgentManager.admin.ajax
             context.Response.ContentType = "text/plain";
             new usertableBll().agent_session();
             var builder = new StringBuilder();
-            var data = new Dictionary<string, string>();
-            data = new Chart().GetMoneyInOur((context.Session["LoginUser"] as Model.usertableInfo).Id);
+            var data = new Chart().GetMoneyInOur((context.Session["LoginUser"] as Model.usertableInfo).Id);
             builder.Append("{title: { text: \'下级会员资金存取数据汇总\',subtext: \'刷新时间：" +
                            System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + "\'},");
             builder.Append("tooltip: {trigger: 'axis'},");
@@ -32,8 +30,7 @@ namespace AgentManager.admin.ajax
             builder.Append("series: [ {");
             builder.Append("name: '存款',");
             builder.Append("type: 'bar',");
-            var textArray1 = new[] {"data: [", data["M1"], ", ", data["W1"], ", ", data["N1"], "]," };
-            builder.Append(string.Concat(textArray1));
+            builder.Append("data: [" + data["M1"] + ", " + data["W1"] + ", " + data["N1"] + "],");
             builder.Append("markPoint: {");
             builder.Append("data: [");
             builder.Append("{ type: 'max', name: '最大值' },");
@@ -43,8 +40,7 @@ namespace AgentManager.admin.ajax
                 "{" +
                 "name: '汇款',");
             builder.Append("type: 'bar',");
-            var textArray2 = new[] { "data: [", data["M2"], ", ", data["W2"], ", ", data["N2"], "]," };
-            builder.Append(string.Concat(textArray2));
+            builder.Append("data: [" + data["M2"] + ", " + data["W2"] + ", " + data["N2"] + "],");
             builder.Append("markPoint: {");
             builder.Append("data: [");
             builder.Append(
@@ -54,8 +50,7 @@ namespace AgentManager.admin.ajax
                 "{");
             builder.Append("name: '提款',");
             builder.Append("type: 'bar',");
-            var textArray3 = new[] { "data: [", data["M3"], ", ", data["W3"], ", ", data["N3"], "]," };
-            builder.Append(string.Concat(textArray3));
+            builder.Append("data: [" + data["M3"] + ", " + data["W3"] + ", " + data["N3"] + "],");
             builder.Append("markPoint: {");
             builder.Append("data: [");
             builder.Append("{ type: 'max', name: '最大值' },");

@@ -14,16 +14,16 @@ namespace AgentManager.admin.ajax
             new usertableBll().agent_session();
             if (context.Session["LoginUser"] != null)
             {
-                var source =
+                var regTable =
                     new Chart().GetUserReg((context.Session["LoginUser"] as Model.usertableInfo).Id);
-                var result = 0;
-                var num2 = 0;
-                var num3 = 0;
-                if (source != null)
+                var month = 0;
+                var week = 0;
+                var day = 0;
+                if (regTable != null)
                 {
-                    int.TryParse(source.Rows[0]["month"] == null ? "0" : source.Rows[0]["month"].ToString(), out result);
-                    int.TryParse(source.Rows[0]["week"] == null ? "0" : source.Rows[0]["week"].ToString(), out num2);
-                    int.TryParse(source.Rows[0]["day"] == null ? "0" : source.Rows[0]["day"].ToString(), out num3);
+                    int.TryParse(regTable.Rows[0]["month"] == null ? "0" : regTable.Rows[0]["month"].ToString(), out month);
+                    int.TryParse(regTable.Rows[0]["week"] == null ? "0" : regTable.Rows[0]["week"].ToString(), out week);
+                    int.TryParse(regTable.Rows[0]["day"] == null ? "0" : regTable.Rows[0]["day"].ToString(), out day);
                 }
                 var builder = new StringBuilder();
                 builder.Append("{title:{ text: \'下级会员注册统计\',subtext: \'刷新时间：" +
@@ -35,17 +35,16 @@ namespace AgentManager.admin.ajax
                                " restore: { show: true, }," +
                                "saveAsImage: { show: true }}}," +
                                "xAxis: {type: 'category',boundaryGap: false,data: ['本月', '本周', '今天']},");
-                if ((result + num2 + num3) <= 15)
+                if ((month + week + day) <= 15)
                 {
-                    var num4 = (result + num2 + num3)/3;
+                    var splitNumber = (month + week + day)/3;
                     builder.Append("yAxis:{type: 'value',axisLabel:{formatter: '{value} 人'},splitNumber:" +
-                                   num4 + "},");
+                                   splitNumber + "},");
                 }
                 else
                     builder.Append("yAxis:{type: 'value',axisLabel:{formatter: '{value} 人'}},");
                 builder.Append("series: [{name: '注册人数',type: 'line',");
-                object[] objArray1 = {"data: [", result, ", ", num2, ", ", num3, "],"};
-                builder.Append(string.Concat(objArray1));
+                builder.Append("data: [" + month + ", " + week + ", " + day + "],");
                 builder.Append(" markPoint:{" +
                                "data: [" +
                                "{ type: 'max', name: '最大值' }," +
