@@ -33,9 +33,9 @@ namespace AgentManager.admin
         /// </summary>
         protected string GetZFS(string username)
         {
-            string dsr = new BLL.MoneydataBll().GetZFS(username, start, end);
-            SumZFS += Convert.ToInt32(dsr);
-            return dsr;
+            string zfs = new BLL.MoneydataBll().GetZFS(username, start, end);
+            SumZFS += Convert.ToInt32(zfs);
+            return zfs;
         }
 
         protected void Page_Load(object sender, EventArgs e)

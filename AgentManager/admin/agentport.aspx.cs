@@ -20,9 +20,9 @@ namespace AgentManager.admin
         public int SumZFS = 0;
         protected string GetZFS(string username)
         {
-            string aa = new MoneydataBll().GetZFS(username, start, end);
-            SumZFS += Convert.ToInt32(aa);
-            return aa;
+            string zfs = new MoneydataBll().GetZFS(username, start, end);
+            SumZFS += Convert.ToInt32(zfs);
+            return zfs;
         }
         protected void Page_Load(object sender, EventArgs e)
         {

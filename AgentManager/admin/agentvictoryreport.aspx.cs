@@ -17,9 +17,9 @@ namespace AgentManager.admin
 
         protected string GetZFS1(string username)
         {
-            string aa = new MoneydataBll().GetZFS1(username, start, end);
-            SumZFS += Convert.ToInt32(aa);
-            return aa;
+            string zfs = new MoneydataBll().GetZFS1(username, start, end);
+            SumZFS += Convert.ToInt32(zfs);
+            return zfs;
         }
 
         protected void Page_Load(object sender, EventArgs e)

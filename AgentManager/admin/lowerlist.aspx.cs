@@ -31,13 +31,13 @@ namespace AgentManager.admin
 
         protected string Getagentfs(string name)
         {
-            var text = "";
+            var fsText = "";
             if (!string.IsNullOrWhiteSpace(name))
             {
                 var list = new BLL.lowercutproportionBll().GetAllWhere(" username = @username",
                     new SqlParameter[] {new SqlParameter("@username", name)});
                 if (list != null)
-                    text =
+                    fsText =
                         (list[0].fs_type == 1 ? "反水类型：流水" : "反水类型：盈利") + ",真人:" +
                         (list[0].fs_live*100).ToString("F2") + "%,电子:" + (list[0].fs_game*100).ToString("F2") +
                         "%,捕鱼:" +
@@ -46,7 +46,7 @@ namespace AgentManager.admin
                         "%,六合彩:" +
                         (list[0].fs_sixlottery*100).ToString("F2") + "%";
             }
-            return text;
+            return fsText;
         }
 
         protected void Page_Load(object sender, EventArgs e)
@@ -58,12 +58,12 @@ namespace AgentManager.admin
             li2 = new BLL.usertableBll().lower_userinfo((Session["LoginUser"] as Model.usertableInfo).Id.ToString(), "", 1,
                 500);
             li1 = new BLL.usertableBll().lower_Alluserinfo((Session["LoginUser"] as Model.usertableInfo).Id.ToString());
-            if ((username == "") || (username == null)) username = "";
-            if ((username == "") || (li1.Count(u => u.Username == username) > 0))
+            if (username == "" || username == null) username = "";
+            if (username == "" || li1.Count(u => u.Username == username) > 0)
             {
                 count = new BLL.usertableBll().lower_count((Session["LoginUser"] as Model.usertableInfo).Id.ToString(),
                     username);
-                pagecount = count%pagesize > 0 ? (count/pagesize) + 1 : count/pagesize;
+                pagecount = count%pagesize > 0 ? count/pagesize + 1 : count/pagesize;
                 pageindex = pageindex < 1 ? 1 : pageindex > pagecount ? pagecount : pageindex;
                 li = new BLL.usertableBll().lower_userinfo((Session["LoginUser"] as Model.usertableInfo).Id.ToString(),
                     username, pageindex, pagesize);
@@ -75,23 +75,23 @@ namespace AgentManager.admin
                 li = new List<Model.usertableInfo>();
                 Response.Write("<script>alert('请选择您正确的下级会员')</script>");
             }
-            var userinfo1 = Session["LoginUser"] as Model.usertableInfo;
-            var list1 = new BLL.usertableBll().login_userinfo(userinfo1.Username, userinfo1.Password);
-            if (list1 != null)
-                userinfo1 = list1[0];
+            var loginUser = Session["LoginUser"] as Model.usertableInfo;
+            var userModelList = new BLL.usertableBll().login_userinfo(loginUser.Username, loginUser.Password);
+            if (userModelList != null)
+                loginUser = userModelList[0];
             else
                 Response.End();
-            if ((userinfo1.Agentid == 0) && string.IsNullOrWhiteSpace(userinfo1.agentset))
+            if (loginUser.Agentid == 0 && string.IsNullOrWhiteSpace(loginUser.agentset))
             {
-                var commandText = " usertype =2 and is_default=1";
-                if (userinfo1.agentgradeid != 0)
-                    commandText = "usertype =2 and id = " + userinfo1.agentgradeid;
-                var list2 = new BLL.CutProportionBll().SelectAllWhere(commandText, new SqlParameter[0]);
-                if (list2 == null)
+                var whereMsg = " usertype =2 and is_default=1";
+                if (loginUser.agentgradeid != 0)
+                    whereMsg = "usertype =2 and id = " + loginUser.agentgradeid;
+                var cutProportionList = new BLL.CutProportionBll().SelectAllWhere(whereMsg);
+                if (cutProportionList == null)
                     isok = false;
                 else
                 {
-                    var model = list2[0];
+                    var model = cutProportionList[0];
                     fs_live = model.fs_live;
                     fs_game = model.fs_game;
                     fs_fish = model.fs_fish;
@@ -105,21 +105,21 @@ namespace AgentManager.admin
             }
             else
             {
-                var list3 = new BLL.lowercutproportionBll().GetAllWhere(" username = @username",
-                    new SqlParameter[] {new SqlParameter("@username", userinfo1.Username)});
-                if (list3 == null)
+                var lowerCutProportionList = new BLL.lowercutproportionBll().GetAllWhere(" username = @username",
+                    new SqlParameter[] {new SqlParameter("@username", loginUser.Username)});
+                if (lowerCutProportionList == null)
                     isok = false;
                 else
                 {
-                    var model2 = list3[0];
-                    fs_live = model2.fs_live;
-                    fs_game = model2.fs_game;
-                    fs_fish = model2.fs_fish;
-                    fs_sport = model2.fs_sport;
-                    fs_chess = model2.fs_chess;
-                    fs_lottery = model2.fs_lottery;
-                    fs_sixlottery = model2.fs_sixlottery;
-                    fstype = model2.fs_type;
+                    var model = lowerCutProportionList[0];
+                    fs_live = model.fs_live;
+                    fs_game = model.fs_game;
+                    fs_fish = model.fs_fish;
+                    fs_sport = model.fs_sport;
+                    fs_chess = model.fs_chess;
+                    fs_lottery = model.fs_lottery;
+                    fs_sixlottery = model.fs_sixlottery;
+                    fstype = model.fs_type;
                     isok = true;
                 }
             }

@@ -27,15 +27,15 @@ namespace AgentManager.admin
             username = Request["username"];
             start = Request["starttime"];
             end = Request["endtime"];
-            if ((username == "") || (username == null)) username = "";
-            if (((start == null) || (start == "")) || (end == null) || (end == ""))
+            if (username == "" || username == null) username = "";
+            if (start == null || start == "" || end == null || end == "")
             {
-                var str = DateTime.Now.ToString("yyyy-MM-dd");
-                start = str;
-                end = str;
+                var date = DateTime.Now.ToString("yyyy-MM-dd");
+                start = date;
+                end = date;
             }
             li = new BLL.usertableBll().lower_Alluserinfo((Session["LoginUser"] as Model.usertableInfo).Id.ToString());
-            if (((start != "") && (end != "")) && (username != null))
+            if (start != "" && end != "" && username != null)
             {
                 if (username != "")
                     if (li.Count(u => u.Username == username) < 1)
@@ -45,7 +45,7 @@ namespace AgentManager.admin
                     }
                 var cr = new BLL.ConvertRecordBll();
                 count = cr.GetDataCount((Session["LoginUser"] as Model.usertableInfo).Id, username, start, end);
-                pagecount = count%pagesize > 0 ? (count/pagesize) + 1 : count/pagesize;
+                pagecount = count%pagesize > 0 ? count/pagesize + 1 : count/pagesize;
                 pageindex = pageindex < 1 ? 1 : pageindex > pagecount ? pagecount : pageindex;
                 li1 = cr.GetAllData((Session["LoginUser"] as Model.usertableInfo).Id, username, start, end, pageindex,
                     pagesize);

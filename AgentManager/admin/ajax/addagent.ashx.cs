@@ -32,7 +32,7 @@ namespace AgentManager.admin.ajax
                         fs_type = Convert.ToInt32(fsArray[7]),
                         username = name
                     };
-                    if ((model.fs_type > 0) && (model.fs_type < 3))
+                    if (model.fs_type > 0 && model.fs_type < 3)
                     {
                         if (new usertableBll().lower_Alluserinfo((context.Session["LoginUser"] as Model.usertableInfo).Id.ToString()).Count(u => u.Username == name) < 1)
                             context.Response.Write("请选择您正确的下级会员");
