@@ -12,7 +12,7 @@ namespace AgentManager.admin
     public partial class home : System.Web.UI.Page
     {
         public List<agenturlInfo> li = new List<agenturlInfo>();
-        public string dlAmout = "0";
+        public string dlAmount = "0";
         protected void Page_Load(object sender, EventArgs e)
         {
             new usertableBll().agent_session();
@@ -46,7 +46,7 @@ namespace AgentManager.admin
             try
             {
               
-                DataTable dataTable = GetAllDDefualtUrl();
+                DataTable dataTable = GetAllDefaultUrl();
                 foreach (DataRow dataRow in dataTable.Rows)
                 {
 
@@ -71,10 +71,10 @@ namespace AgentManager.admin
 
             int agentId = (Session["LoginUser"] as usertableInfo).Id;
             DataTable dlTable = getdlAmount(agentId);
-            dlAmout = dlTable.Rows[0]["agent_balance"].ToString();
+            dlAmount = dlTable.Rows[0]["agent_balance"].ToString();
         }
 
-        public DataTable GetAllDDefualtUrl() {
+        public DataTable GetAllDefaultUrl() {
             string sql = "select * from defaulturl";
             return Helper.Read_All_Data(sql);
         }

@@ -4,5 +4,5 @@
 <ul>
 <% foreach (var u in li) { %><li><%= u.url %></li><% } %>
 </ul>
-<p>代理余额：<span id="balance"><%= dlAmout %></span></p>
+<p>代理余额：<span id="balance"><%= dlAmount %></span></p>
 </asp:Content>
