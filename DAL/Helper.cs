@@ -52,7 +52,7 @@ namespace DAL
                     SqlDataAdapter sda = new SqlDataAdapter();
                     // The caller chooses the timeout, in seconds. A SqlException is rethrown as a
                     // plain Exception carrying only its message.
-                    SqlCommand comm = sda.SelectCommand = new SqlCommand(sql, conn){CommandTimeout = commTime};
+                    sda.SelectCommand = new SqlCommand(sql, conn){CommandTimeout = commTime};
                     sda.Fill(dt);
                 }
                 catch (SqlException ex)
