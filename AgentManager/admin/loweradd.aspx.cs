@@ -13,7 +13,7 @@ namespace AgentManager.admin
         protected void Page_Load(object sender, EventArgs e)
         {
             new usertableBll().agent_session();
-            var lgmodel = (Session["LoginUser"] as usertableInfo);
+            var lgmodel = Session["LoginUser"] as usertableInfo;
 
             var userModelList = new usertableBll().login_userinfo(lgmodel.Username, lgmodel.Password);
             if (userModelList != null)
